@@ -67,8 +67,8 @@ namespace Read1Pressure
             parameters.moduleIndex = (byte)moduleIndexComboBox.SelectedIndex;
             parameters.channelIndex = (byte)channelIndexComboBox.SelectedIndex;
             parameters.gain = (byte)gainComboBox.SelectedIndex;
-            // Combo index 0..3 becomes 20, 40, 60 or 80, e.g. index 2 gives 60.
-            parameters.convertingTime = (uint)((convertingTimeComboBox.SelectedIndex + 1) * 20);
+            // Combo index 0..3 becomes 20, 40, 80 or 160, e.g. index 2 gives 80.
+            parameters.convertingTime = (uint)((1 << convertingTimeComboBox.SelectedIndex) * 20);
             parameters.board = this.board;
 
             if (displayPressureCheckBox.Checked)
