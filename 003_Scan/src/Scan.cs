@@ -632,10 +632,10 @@ namespace Scan
                 delayValue = Convert.ToUInt16(delayValueTextBox.Text);
 
                 // The rate is 20 << SelectedIndex Hz, so 20, 40, 80 or 160 Hz; 5000 / rate gives
-                // five conversion periods in milliseconds. At 20 Hz the delay must exceed 250, at
-                // 160 Hz it must exceed 31 (integer division). The check compares the raw value
-                // regardless of the unit box, so a delay in seconds is held to the same number.
-                if (delayCheckBox.Checked == true && delayValue <= ((5000 / ((1 << convertingTimeComboBox.SelectedIndex) * 20))))
+                // five conversion periods in milliseconds. At 20 Hz the delay must exceed 250 ms, at
+                // 160 Hz it must exceed 31 ms (integer division). A delay in seconds (unit item 1)
+                // is compared in milliseconds.
+                if (delayCheckBox.Checked == true && delayValue * (delayUnitComboBox.SelectedIndex == 1 ? 1000 : 1) <= ((5000 / ((1 << convertingTimeComboBox.SelectedIndex) * 20))))
                 {
                     MessageBox.Show("Delay value must be greater than 5 * 1 / (converting time value)");
                     return;

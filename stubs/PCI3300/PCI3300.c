@@ -278,7 +278,6 @@ static void *scan_thread(void *argument)
         {
             break;
         }
-        scan->running = scan->continuous;
         values[0] = channel_input(scan->module, 0);
         values[1] = channel_input(scan->module, 1);
         routine = board->routine;
@@ -288,6 +287,7 @@ static void *scan_thread(void *argument)
             routine(board, 0, 1u << 1, 1u << scan->module, values, 2);
         }
         pthread_mutex_lock(&lock);
+        scan->running = scan->running && scan->continuous;
     }
     pthread_mutex_unlock(&lock);
     return NULL;

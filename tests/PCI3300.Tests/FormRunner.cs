@@ -47,8 +47,17 @@ namespace PCI3300.Tests
         {
             MethodInfo main = typeof(T).Assembly.GetType(typeof(T).Namespace + ".Program")
                 .GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+            ManualResetEventSlim idle = new ManualResetEventSlim();
+            EventHandler loopStarted = null;
+            loopStarted = (sender, e) =>
+            {
+                Application.Idle -= loopStarted;
+                idle.Set();
+            };
             ProgramThread.Start(() =>
             {
+                // The message loop is first idle after Load, or in the first message box.
+                Application.Idle += loopStarted;
                 try
                 {
                     main.Invoke(null, null);
@@ -62,8 +71,7 @@ namespace PCI3300.Tests
             Form = WaitFor(() => (T)Find(f => f is T && f.IsHandleCreated && !f.IsDisposed));
             if (waitForLoad)
             {
-                // Load runs before the message loop, which handles this call only afterwards.
-                Do(f => { });
+                Assert.True(idle.Wait(Timeout), "Load did not end");
             }
         }
 
@@ -76,12 +84,19 @@ namespace PCI3300.Tests
 
         public void Do(Action<T> action)
         {
-            Form.Invoke(action, Form);
+            Get(f =>
+            {
+                action(f);
+                return true;
+            });
         }
 
+        /// <summary>Runs on the UI thread, and fails rather than waits on a message box left open.</summary>
         public R Get<R>(Func<T, R> read)
         {
-            return (R)Form.Invoke(read, Form);
+            IAsyncResult call = Form.BeginInvoke(read, Form);
+            Assert.True(call.AsyncWaitHandle.WaitOne(Timeout), "The form did not answer");
+            return (R)Form.EndInvoke(call);
         }
 
         /// <summary>For an action that shows a message box: the test thread goes on to close it.</summary>

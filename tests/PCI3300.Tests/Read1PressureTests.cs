@@ -6,20 +6,8 @@ using Read1PressureForm = Read1Pressure.Read1Pressure;
 
 namespace PCI3300.Tests
 {
-    public class Read1PressureTests : IDisposable
+    public class Read1PressureTests : BoardInputs
     {
-        public Read1PressureTests()
-        {
-            Environment.SetEnvironmentVariable("PCI3300_CHANNELS", "0.5 1.25 2 3.5");
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("PCI3300_CHANNELS", null);
-            Environment.SetEnvironmentVariable("PCI3300_MODULES", null);
-            Environment.SetEnvironmentVariable("PCI3300_BOARDS", null);
-        }
-
         static void Stop(FormRunner<Read1PressureForm> runner)
         {
             runner.Click("stopButton");
