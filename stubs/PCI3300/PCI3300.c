@@ -48,7 +48,7 @@ struct board
 static struct board boards[MAX_BOARDS];
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static pthread_cond_t stopped = PTHREAD_COND_INITIALIZER;
-static char last_error[256] = "No error";
+static char last_error[256] = "";
 
 static short fail(short code, const char *text)
 {
