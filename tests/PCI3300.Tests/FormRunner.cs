@@ -99,10 +99,11 @@ namespace PCI3300.Tests
             return (R)Form.EndInvoke(call);
         }
 
-        /// <summary>For an action that shows a message box: the test thread goes on to close it.</summary>
-        public void Post(Action<T> action)
+        /// <summary>Clicks a button that shows a message box, closes the box and gives its text.</summary>
+        public string ClickForMessage(string button)
         {
-            Form.BeginInvoke(action, Form);
+            Form.BeginInvoke((Action)(() => Control<Button>(button).PerformClick()));
+            return CloseMessage();
         }
 
         public void Click(string button)

@@ -66,9 +66,7 @@ namespace PCI3300.Tests
                 foreach (string sensibility in new[] { "0", "abc" })
                 {
                     runner.Do(f => runner.Control<TextBox>("sensorSensibilityTextBox").Text = sensibility);
-                    runner.Post(f => runner.Control<Button>("startButton").PerformClick());
-                    string message = runner.CloseMessage();
-                    Assert.Contains(sensibility == "0" ? "Sensibility cannot be 0.0" : "FormatException", message);
+                    Assert.Contains(sensibility == "0" ? "Sensibility cannot be 0.0" : "FormatException", runner.ClickForMessage("startButton"));
                     Assert.False(runner.Get(f => runner.Control<BackgroundWorker>("readWorker").IsBusy));
                     Assert.True(runner.Get(f => runner.Control<Button>("startButton").Enabled));
                 }

@@ -81,8 +81,7 @@ namespace PCI3300.Tests
                     Assert.True(runner.Control<TextBox>("delayValueTextBox").Enabled);
                     runner.Control<TextBox>("delayValueTextBox").Text = "250";
                 });
-                runner.Post(f => runner.Control<Button>("startButton").PerformClick());
-                Assert.Equal("Delay value must be greater than 5 * 1 / (converting time value)", runner.CloseMessage());
+                Assert.Equal("Delay value must be greater than 5 * 1 / (converting time value)", runner.ClickForMessage("startButton"));
                 Assert.Equal(0u, Status(runner, 0));
                 Assert.True(runner.Get(f => runner.Control<Button>("startButton").Enabled));
 
