@@ -83,6 +83,7 @@ namespace Read1Pressure
             this.readWorker.WorkerSupportsCancellation = true;
             this.readWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.readWorker_DoWork);
             this.readWorker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.readWorker_ProgressChanged);
+            this.readWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.readWorker_RunWorkerCompleted);
             // 
             // channelIndexComboBox
             // 

@@ -52,9 +52,8 @@ namespace Read1Pressure
             }
 
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-            // Throws if no modules were found, since index 0 does not exist; the catch above does
-            // not cover this line.
-            moduleIndexComboBox.SelectedIndex = 0;
+            // With no modules found, no module is selected.
+            moduleIndexComboBox.SelectedIndex = this._numberOfModules > 0 ? 0 : -1;
             channelIndexComboBox.SelectedIndex = 0;
             gainComboBox.SelectedIndex = 0;
             convertingTimeComboBox.SelectedIndex = 0;
@@ -174,11 +173,15 @@ namespace Read1Pressure
 
         private void stopButton_Click(object sender, EventArgs e)
         {
-            // Only requests a stop; the worker may still deliver one more value after the buttons
-            // are reset.
+            // Only requests a stop; the worker may still deliver one more value. Start comes back
+            // when the worker has ended.
             readWorker.CancelAsync();
-            startButton.Enabled = true;
             stopButton.Enabled = false;
+        }
+
+        private void readWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            startButton.Enabled = true;
             displayPressureCheckBox.Enabled = true;
         }
 

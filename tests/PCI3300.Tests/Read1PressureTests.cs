@@ -46,6 +46,23 @@ namespace PCI3300.Tests
         }
 
         [Fact]
+        public void StartRightAfterStopWaitsForTheReadToEnd()
+        {
+            using (var runner = new FormRunner<Read1PressureForm>())
+            {
+                ReadsUntil(runner, "0.500000 V");
+                runner.Click("startButton");
+                runner.Do(f =>
+                {
+                    runner.Control<Button>("stopButton").PerformClick();
+                    runner.Control<Button>("startButton").PerformClick();
+                });
+                FormRunner<Read1PressureForm>.Until(() => runner.Get(f => runner.Control<Button>("startButton").Enabled));
+                ReadsUntil(runner, "0.500000 V");
+            }
+        }
+
+        [Fact]
         public void EveryConvertingTimeItemReadsWithoutError()
         {
             using (var runner = new FormRunner<Read1PressureForm>())
