@@ -48,6 +48,7 @@ namespace Read1Pressure
             catch (Exception ex)
             {
                 MessageBox.Show(ex.ToString());
+                Close();
                 return;
             }
 

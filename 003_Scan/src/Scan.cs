@@ -556,9 +556,8 @@ namespace Scan
             }
             catch (Exception exception)
             {
-                // Unlike the error branches above, the form stays open here and the combo boxes
-                // remain empty.
                 MessageBox.Show(exception.ToString());
+                Close();
                 return;
             }
 
@@ -572,8 +571,8 @@ namespace Scan
             Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             board.ScanEventReceived += new PCI3300.ScanEventHandler(board_ScanEventReceived);
 
-            // Throws when no modules were found, because index 0 is out of range on an empty list.
-            moduleIndexComboBox.SelectedIndex = 0;
+            // With no modules found, no module is selected.
+            moduleIndexComboBox.SelectedIndex = _numberOfModules > 0 ? 0 : -1;
             convertingTimeComboBox.SelectedIndex = 0;
             triggerComboBox.SelectedIndex = 0;
             delayUnitComboBox.SelectedIndex = 0;
@@ -594,13 +593,13 @@ namespace Scan
 
                     for (int i = 0; i < 2; ++i)
                     {
-                        // A nonzero result is reported as a zero sensibility. The scan is then
-                        // stopped, but the loop still runs for the second channel and the labels
-                        // are still written.
+                        // A nonzero result is reported as a zero sensibility; the scan is then
+                        // stopped and the labels keep their values.
                         if ( board.ConvertAnalogToPressure(args[i], _sensorOffset[i], _sensorSensibility[i], out pressureValue[i]) != 0)
                         {
                             MessageBox.Show("Error sensor sensibility cannot be 0.0");
                             stopButton_Click(null, null);
+                            return;
                         }
                     }
 

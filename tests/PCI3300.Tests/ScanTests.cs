@@ -135,6 +135,17 @@ namespace PCI3300.Tests
         }
 
         [Fact]
+        public void WithNoModuleTheFormStillLoads()
+        {
+            Environment.SetEnvironmentVariable("PCI3300_MODULES", "0");
+            using (var runner = new FormRunner<ScanForm>())
+            {
+                Assert.Equal(0, runner.Get(f => runner.Control<ComboBox>("triggerComboBox").SelectedIndex));
+                Assert.Equal(0, runner.Get(f => runner.Control<ComboBox>("delayUnitComboBox").SelectedIndex));
+            }
+        }
+
+        [Fact]
         public void WithNoBoardItSaysSoAndCloses()
         {
             Environment.SetEnvironmentVariable("PCI3300_BOARDS", "0");
