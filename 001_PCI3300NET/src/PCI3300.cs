@@ -191,18 +191,21 @@ namespace PCI3300_NET
 
         protected virtual void OnReadEventReceived()
         {
-            // The null check avoids invoking an event that has no subscribers.
-            if (ReadEventReceived != null)
+            // The null check avoids invoking an event that has no subscribers; the event is read
+            // once, since a handler may be removed on another thread meanwhile.
+            ReadEventHandler handler = ReadEventReceived;
+            if (handler != null)
             {
-                ReadEventReceived(this);
+                handler(this);
             }
         }
 
         protected virtual void OnScanEventReceived(IntPtr handle, byte overflow, uint mask, double[] args, uint argsSize)
         {
-            if (ScanEventReceived != null)
+            ScanEventHandler handler = ScanEventReceived;
+            if (handler != null)
             {
-                ScanEventReceived(handle, overflow, mask, args, argsSize);
+                handler(handle, overflow, mask, args, argsSize);
             }
         }
 
