@@ -165,7 +165,7 @@ namespace PCI3300_NET
                 return null;
             }
 
-            return new PCI3300() { index = (int)index, handle = handle };
+            return new PCI3300() { index = index, handle = handle };
         }
 
         /// <summary>
@@ -246,17 +246,17 @@ namespace PCI3300_NET
         {
             // Registers the instance's stored delegate, so this object must stay reachable until
             // ResetBoardIntRoutine has run.
-            return ((int)DllImport.i_PCI3300_SetBoardIntRoutine(handle, interruptFunctionHandler));
+            return DllImport.i_PCI3300_SetBoardIntRoutine(handle, interruptFunctionHandler);
         }
 
         public int ResetBoardIntRoutine()
         {
-            return ((int)DllImport.i_PCI3300_ResetBoardIntRoutine(handle));
+            return DllImport.i_PCI3300_ResetBoardIntRoutine(handle);
         }
 
         public int InitPressureChannel(byte channel)
         {
-            return ((int)DllImport.i_PCI3300_InitPressureChannel(handle, channel));
+            return DllImport.i_PCI3300_InitPressureChannel(handle, channel);
         }
 
         /// <summary>
@@ -265,22 +265,22 @@ namespace PCI3300_NET
         /// </summary>
         public int Read1PressureChannel(byte moduleIndex, byte channelIndex, byte gain, UInt32 dataFormat, double sensorOffset, double sensorSensibility, UInt32 convertingTime, byte interrupt, out double channelValue)
         {
-            return ((int)DllImport.i_PCI3300_Read1PressureChannel(handle, moduleIndex, channelIndex, gain, dataFormat, sensorOffset, sensorSensibility, convertingTime, interrupt, out channelValue));
+            return DllImport.i_PCI3300_Read1PressureChannel(handle, moduleIndex, channelIndex, gain, dataFormat, sensorOffset, sensorSensibility, convertingTime, interrupt, out channelValue);
         }
 
         public int InitAndStartScanModuleAcquisition(byte moduleIndex, UInt32 convertingTime, byte delayMode, UInt16 delayTime, UInt16 delayUnit, byte acquisitionMode, byte extTriggerMode)
         {
-            return ((int)DllImport.i_PCI3300_InitAndStartScanModuleAcquisition(handle, moduleIndex, convertingTime, delayMode, delayTime, delayUnit, acquisitionMode, extTriggerMode));
+            return DllImport.i_PCI3300_InitAndStartScanModuleAcquisition(handle, moduleIndex, convertingTime, delayMode, delayTime, delayUnit, acquisitionMode, extTriggerMode);
         }
 
         public int StopScanModuleAcquisition(byte moduleIndex)
         {
-            return ((int)DllImport.i_PCI3300_StopScanModuleAcquisition(handle, moduleIndex));
+            return DllImport.i_PCI3300_StopScanModuleAcquisition(handle, moduleIndex);
         }
 
         public int GetModuleAcquisitionStatus(byte moduleIndex, out UInt32 status)
         {
-            return ((int)DllImport.i_PCI3300_GetModuleAcquisitionStatus(handle, moduleIndex, out status));
+            return DllImport.i_PCI3300_GetModuleAcquisitionStatus(handle, moduleIndex, out status);
         }
 
         /// <summary>
@@ -288,62 +288,62 @@ namespace PCI3300_NET
         /// </summary>
         public int ConvertAnalogToPressure(double analogValue, double sensorOffset, double sensorSensibility, out double pressureValue)
         {
-            return ((int)DllImport.i_PCI3300_ConvertAnalogToPressure(analogValue, sensorOffset, sensorSensibility, out pressureValue));
+            return DllImport.i_PCI3300_ConvertAnalogToPressure(analogValue, sensorOffset, sensorSensibility, out pressureValue);
         }
 
         public int Read1DigitalInput(byte channel, out byte value)
         {
-            return ((int)DllImport.i_PCI3300_Read1DigitalInput(handle, channel, out value));
+            return DllImport.i_PCI3300_Read1DigitalInput(handle, channel, out value);
         }
 
         public int Read4DigitalInputs(out byte value)
         {
-            return ((int)DllImport.i_PCI3300_Read4DigitalInputs(handle, out value));
+            return DllImport.i_PCI3300_Read4DigitalInputs(handle, out value);
         }
 
         public int Set1DigitalOutputOn(byte channel)
         {
-            return ((int)DllImport.i_PCI3300_Set1DigitalOutputOn(handle, channel));
+            return DllImport.i_PCI3300_Set1DigitalOutputOn(handle, channel);
         }
 
         public int Set1DigitalOutputOff(byte channel)
         {
-            return ((int)DllImport.i_PCI3300_Set1DigitalOutputOff(handle, channel));
+            return DllImport.i_PCI3300_Set1DigitalOutputOff(handle, channel);
         }
 
         public int Set3DigitalOutputsOn(byte mask)
         {
-            return ((int)DllImport.i_PCI3300_Set3DigitalOutputsOn(handle, mask));
+            return DllImport.i_PCI3300_Set3DigitalOutputsOn(handle, mask);
         }
 
         public int Set3DigitalOutputsOff(byte mask)
         {
-            return ((int)DllImport.i_PCI3300_Set3DigitalOutputsOff(handle, mask));
+            return DllImport.i_PCI3300_Set3DigitalOutputsOff(handle, mask);
         }
 
         public int SetDigitalOutputMemoryOn()
         {
-            return ((int)DllImport.i_PCI3300_SetDigitalOutputMemoryOn(handle));
+            return DllImport.i_PCI3300_SetDigitalOutputMemoryOn(handle);
         }
 
         public int SetDigitalOutputMemoryOff()
         {
-            return ((int)DllImport.i_PCI3300_SetDigitalOutputMemoryOff(handle));
+            return DllImport.i_PCI3300_SetDigitalOutputMemoryOff(handle);
         }
 
         public int Get1DigitalOutputStatus(byte channel, out byte outputsStatus)
         {
-            return ((int)DllImport.i_PCI3300_Get1DigitalOutputStatus(handle, channel, out outputsStatus));
+            return DllImport.i_PCI3300_Get1DigitalOutputStatus(handle, channel, out outputsStatus);
         }
 
         public int Get3DigitalOutputsStatus(out byte outputsStatus)
         {
-            return ((int)DllImport.i_PCI3300_Get3DigitalOutputsStatus(handle, out outputsStatus));
+            return DllImport.i_PCI3300_Get3DigitalOutputsStatus(handle, out outputsStatus);
         }
 
         public int GetNumberOfModules(out uint numberOfModules)
         {
-            return ((int)DllImport.i_PCI3300_GetNumberOfModules(handle, out numberOfModules));
+            return DllImport.i_PCI3300_GetNumberOfModules(handle, out numberOfModules);
         }
 
     }
